@@ -249,12 +249,11 @@ namespace UnityEngine
     /// </summary>
     public class BoxCollider : Collider
     {
-        public Vector3 center;
         public Vector3 size = new Vector3(1, 1, 1);
 
         internal bool Overlaps(BoxCollider other)
         {
-            Vector3 d = transform.position + center - other.transform.position - other.center;
+            Vector3 d = transform.position - other.transform.position;
             return Math.Abs(d.x) * 2 < size.x + other.size.x && Math.Abs(d.y) * 2 < size.y + other.size.y
                 && Math.Abs(d.z) * 2 < size.z + other.size.z;
         }
