@@ -129,9 +129,11 @@ public class PlayerMove : MonoBehaviour {
         }
         else if (col.tag == "boost") {
             StartCoroutine(FadeOut(source2, 1f));
-            // A boost adds 30 to the target speed. FixedUpdate takes it back once speed comes
-            // within 2 of the target.
-            normalSpeed += 30;
+            // A boost adds 30 to the target speed, once while it lasts. FixedUpdate takes it back
+            // once speed comes within 2 of the target.
+            if (!boost) {
+                normalSpeed += 30;
+            }
             boost = true;
             Destroy(col.gameObject);
             PlaySound(source, 4);

@@ -190,6 +190,8 @@ public class GameTests
             label = t;
         }
         Assert.Equal("+" + ScoreManager.textScore, label.GetComponent<Text>().text);
+        // A second boost while the first lasts doesn't raise the target again.
+        Meet(Player.boosts[0]);
         Drive(60);
         Assert.Equal(target, PlayerMove.normalSpeed);
     }
