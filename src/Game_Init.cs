@@ -52,7 +52,9 @@ public class Game_Init : MonoBehaviour
                 StartCoroutine(wait());
             }
             else {
+                // After an ad, its button goes and the restart menu shows.
                 ads.SetActive(false);
+                restartMenu.SetActive(true);
             }
             
             
@@ -67,7 +69,7 @@ public class Game_Init : MonoBehaviour
         ads.SetActive(true);
         yield return new WaitForSeconds(.5f);
 
-        // If an ad started during the delay, the restart menu is not shown.
+        // If an ad started during the delay, Update shows the restart menu instead.
         if (!shownAd) {
             restartMenu.SetActive(true);
         }

@@ -267,6 +267,8 @@ public class GameTests
         Frames(50);
         Program.Do("ad");
         Assert.Equal(100, Coins);
+        // Clicked before the restart menu came, the ad still leaves the menu to follow.
+        Assert.True(Scenes.game.restartMenu.activeInHierarchy);
         Assert.Contains("\"CoinsCollected\":100", File.ReadAllText(dir + "gameInfo.dat"));
     }
 
