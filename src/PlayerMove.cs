@@ -233,7 +233,9 @@ public class PlayerMove : MonoBehaviour {
         if (!Game_Init.gameGoing && Game_Init.gameOver) {
             // Called every frame after the game ends; the camera zooms from 93.5 to a 75 field of
             // view.
-            PlaySound(source2, 3);
+            if (!source2.isPlaying) {
+                PlaySound(source2, 3);
+            }
             Camera.gameObject.GetComponent<Camera>().fieldOfView = Mathf.MoveTowards(Camera.gameObject.GetComponent<Camera>().fieldOfView, 75, Time.deltaTime * 200);
         }
 

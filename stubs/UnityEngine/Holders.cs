@@ -15,14 +15,21 @@ namespace UnityEngine
         public float time;
 
         /// <summary>
-        /// There is no sound device here, so nothing plays.
+        /// Set by Play and cleared by Stop; with no clip lengths here, a clip never ends on its own.
+        /// </summary>
+        public bool isPlaying { get; private set; }
+
+        /// <summary>
+        /// There is no sound device here, so nothing is heard.
         /// </summary>
         public void Play()
         {
+            isPlaying = true;
         }
 
         public void Stop()
         {
+            isPlaying = false;
         }
     }
 
