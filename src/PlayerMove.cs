@@ -104,12 +104,12 @@ public class PlayerMove : MonoBehaviour {
                 PlaySound(source2, 3);
                 PlaySound(source3, 5);
                 StartCoroutine(FadeOut(source3, 5));
-                GameObject cops = Instantiate(cop, place, Quaternion.identity);
+                Instantiate(cop, place, Quaternion.identity);
             }
             normalSpeed -= .3f;
             speed -= .3f;
             PlaySound(source, 0);
-            GameObject part1 = Instantiate(part, col.transform.position, Quaternion.identity);
+            Instantiate(part, col.transform.position, Quaternion.identity);
             Destroy(col.gameObject.transform.parent.gameObject);
         }
         else if (col.tag == "moneys") {
@@ -159,7 +159,7 @@ public class PlayerMove : MonoBehaviour {
             if(gone!= null) {
                 copChase = false;
                 PlaySound(source, 0);
-                GameObject part1 = Instantiate(part, gone.transform.position, Quaternion.identity);
+                Instantiate(part, gone.transform.position, Quaternion.identity);
                 Destroy(gone);
             }
             
@@ -205,7 +205,7 @@ public class PlayerMove : MonoBehaviour {
 
         }
         if (transform.position.z > spawnSpot - 40) {
-            GameObject newTown = Instantiate(town, new Vector3(town.transform.position.x, town.transform.position.y, spawnSpot), Quaternion.identity);
+            Instantiate(town, new Vector3(town.transform.position.x, town.transform.position.y, spawnSpot), Quaternion.identity);
             spawnSpot += 96;
 
         }
@@ -214,7 +214,7 @@ public class PlayerMove : MonoBehaviour {
             int type = Random.Range(0, vehicles.Length);
             // Traffic spawns 23 units ahead of the player in a random lane.
             Vector3 place = new Vector3(carsSpawnx[Random.Range(0, carsSpawnx.Length)],-.67f, transform.position.z+23);
-            GameObject newCar = Instantiate(vehicles[type], place, Quaternion.identity);
+            Instantiate(vehicles[type], place, Quaternion.identity);
         }
         if (boostDelay <= 0) {
             boostDelay = Random.Range(70, 120);
@@ -227,7 +227,7 @@ public class PlayerMove : MonoBehaviour {
             else {
                 place = new Vector3(extrax[Random.Range(0, extrax.Length)], .80f, transform.position.z + 23);
             }
-            GameObject newCar = Instantiate(boosts[type], place, Quaternion.identity);
+            Instantiate(boosts[type], place, Quaternion.identity);
         }
 
         if (!Game_Init.gameGoing && Game_Init.gameOver) {

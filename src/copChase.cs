@@ -24,7 +24,7 @@ public class copChase : MonoBehaviour
         // Traffic the cop drives into is destroyed together with its parent and replaced by a
         // particle effect.
         if (col.tag == "right" || col.tag == "vehicle") {
-            GameObject part1 = Instantiate(part, col.transform.position, Quaternion.identity);
+            Instantiate(part, col.transform.position, Quaternion.identity);
             Destroy(col.gameObject.transform.parent.gameObject);
         }
     }
