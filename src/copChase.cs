@@ -47,15 +47,11 @@ public class copChase : MonoBehaviour
         }
 
         if (Game_Init.gameGoing && !starting) {
-            Vector3 targetDir = player.transform.position - transform.position;
             transform.position = Vector3.MoveTowards(transform.position, player.transform.position, speed * Time.deltaTime);
             Vector3 newDir = player.transform.position - transform.position;
             transform.right = newDir;
         }
         else if (Game_Init.gameGoing && starting) {
-            Vector3 follow = player.transform.position;
-            follow.z -= 5;
-            Vector3 targetDir = follow - transform.position;
             // While starting, it moves toward the player at double speed until it gets within 5
             // units, and only then can it catch or lose the player.
             transform.position = Vector3.MoveTowards(transform.position, player.transform.position, speed * Time.deltaTime * 2);
