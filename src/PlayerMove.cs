@@ -137,30 +137,30 @@ public class PlayerMove : MonoBehaviour {
             boost = true;
             Destroy(col.gameObject);
             PlaySound(source, 4);
-            GameObject brr = Instantiate(morePoints);
-            brr.transform.position = new Vector2(morePoints.transform.position.x + Random.Range(-20, 20), morePoints.transform.position.y+ Random.Range(-20, 20));
-            brr.transform.SetParent(canvas);
+            GameObject bonusText = Instantiate(morePoints);
+            bonusText.transform.position = new Vector2(morePoints.transform.position.x + Random.Range(-20, 20), morePoints.transform.position.y+ Random.Range(-20, 20));
+            bonusText.transform.SetParent(canvas);
             // Random.Range with ints excludes the upper bound, so the bonus is 2 to 5 points.
             int rand = Random.Range(2, 6);
-            brr.GetComponent<Text>().text = "+" + rand.ToString();
+            bonusText.GetComponent<Text>().text = "+" + rand.ToString();
             ScoreManager.textScore += rand;
             if (ScoreManager.textScore > Data.dataManagement.HighScore) {
                 Data.dataManagement.HighScore = ScoreManager.textScore;
             }
-            brr.GetComponent<RectTransform>().anchoredPosition = new Vector2(130+Random.Range(-20, 20), 140+ Random.Range(-20, 20));
+            bonusText.GetComponent<RectTransform>().anchoredPosition = new Vector2(130+Random.Range(-20, 20), 140+ Random.Range(-20, 20));
 
         }
         else if(col.tag == "kill") {
             PlaySound(source, 1);
             StartCoroutine(FadeOut(source2, 1f));
             // A kill pickup destroys the chasing cop, if there is one, and ends the chase.
-            GameObject gone = GameObject.FindGameObjectWithTag("police");
+            GameObject police = GameObject.FindGameObjectWithTag("police");
             Destroy(col.gameObject.transform.parent.gameObject);
-            if(gone!= null) {
+            if(police!= null) {
                 copChase = false;
                 PlaySound(source, 0);
-                Instantiate(part, gone.transform.position, Quaternion.identity);
-                Destroy(gone);
+                Instantiate(part, police.transform.position, Quaternion.identity);
+                Destroy(police);
             }
             
         }
