@@ -23,7 +23,7 @@ public class ScoreManager : MonoBehaviour
     {
         timer -= 1;
         foreach ( Transform t in score.transform) {
-            t.GetComponent<Text>().text = (textScore).ToString();
+            t.GetComponent<Text>().text = textScore.ToString();
         }
 
         foreach(Transform t in High.transform) {
